@@ -1,0 +1,125 @@
+namespace PRIRORA.Routing.Remote
+{
+    using System;
+    using PRIRORA.IONet;
+    using PRIRORA.NetworkTypes;
+    using PRIRORA.UtilsLib;
+    using ProtoBuf;
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    [ProtoContract]
+    public class RoutingSubject : Subject, IEquatable<RoutingSubject>
+    {
+        public RoutingSubject(AssignerRegularity regularity, int displayNumber, RoutingAssignerArgs.RoutingPoint routingPoint, RoutingAssignerArgs.IoStyle ioStyle) : base(ioStyle)
+        {
+            this.Regularity = regularity;
+            this.DisplayNumber = displayNumber;
+            this.RoutingPoint = routingPoint;
+        }
+
+        public RoutingSubject(AssignerRegularity regularity, int displayNumber, int index, RoutingAssignerArgs.IoRoutingPoint ioRoutingPoint) : base(ioRoutingPoint.IoStyle)
+        {
+            this.Regularity = regularity;
+            this.DisplayNumber = displayNumber;
+            this.Index = index;
+            this.RoutingPoint = ioRoutingPoint.RoutingPoint;
+        }
+
+        protected RoutingSubject() : base() { }
+
+        [ProtoMember(1), DataMember]
+        public AssignerRegularity Regularity
+        {
+            get;
+            [UsedImplicitly]
+            private set;
+
+        }
+
+        [ProtoMember(2), DataMember]
+        public int DisplayNumber
+        {
+            get;
+            [UsedImplicitly]
+            private set;
+
+        }
+
+        [ProtoMember(3), DataMember]
+        public int Index
+        {
+            get;
+            [UsedImplicitly]
+            private set;
+
+        }
+
+        [ProtoMember(4), DataMember]
+        public RoutingAssignerArgs.RoutingPoint RoutingPoint
+        {
+            get;
+            [UsedImplicitly]
+            private set;
+
+        }
+
+        public override string ToString()
+        {
+            var name = "Subject: {0}.{1}.{2} '{3}' ({4})";
+            return string.Format(name, this.Regularity, this.DisplayNumber, this.Index, this.RoutingPoint, this.IOStyle);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return this.Equals(obj as RoutingSubject);
+        }
+
+        public override int GetHashCode()
+        {
+            var seed1 = 397;
+            var seed2 = 0;
+            var result = seed2;
+
+            result ^= this.Regularity.GetHashCode();
+            result *= seed1;
+
+            result ^= this.DisplayNumber;
+            result *= seed1;
+
+            result ^= this.Index;
+            result *= seed1;
+
+            result ^= this.RoutingPoint.GetHashCode();
+            result *= seed1;
+
+            result ^= base.GetHashCode();
+
+            return result;
+        }
+
+        public bool Equals(RoutingSubject other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (object.ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return this.Regularity == other.Regularity && 
+                this.DisplayNumber == other.DisplayNumber && 
+                this.Index == other.Index && 
+                this.RoutingPoint == other.RoutingPoint && 
+                base.Equals(other);
+        }
+
+        public override object DeepClone()
+        {
+            return this.MemberwiseClone();
+        }
+    }
+}

@@ -1,0 +1,3 @@
+namespace PRIRORA.Routing.Remote {
+    public enum SubjectStyle { NotSet, Single, Range, Selection }
+}

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.ServiceModel;
 using PRIRORA.IONet;
-using PRIRORA.NetworkTypes.RoutingAssignerArgs;
+using static PRIRORA.NetworkTypes.RoutingAssignerArgs;
 using PRIRORA.NetworkUtils.Platform;
 
 namespace PRIRORA.Routing.Remote.Querying {

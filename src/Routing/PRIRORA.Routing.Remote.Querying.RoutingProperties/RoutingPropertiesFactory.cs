@@ -1,6 +1,4 @@
 using System;
-using PRIRORA.RoutingClasses.DomainNameQuerying;
-using PRIRORA.RoutingLib;
 using PRIRORA.UtilsLib;
 
 namespace PRIRORA.Routing.Remote.Querying.RoutingProperties {

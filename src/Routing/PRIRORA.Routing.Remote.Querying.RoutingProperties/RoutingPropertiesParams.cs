@@ -1,5 +1,3 @@
-using PRIRORA.RoutingClasses.DomainNameQuerying;
-
 namespace PRIRORA.Routing.Remote.Querying.RoutingProperties {
     public class RoutingPropertiesParams {
         public RoutingPropertiesParams(IProvidesSubjects subjectsProvider, RoutingQueryResult[] queryResults) {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using PRIRORA.IONet;
 using PRIRORA.NetworkTypes;
 using PRIRORA.Routing.Remote.EnumerableExtensions;
-using PRIRORA.RoutingClasses.DomainNameQuerying;
 
 namespace PRIRORA.Routing.Remote.Querying.RoutingProperties {
     internal static class RoutingQueryResultExtensions {

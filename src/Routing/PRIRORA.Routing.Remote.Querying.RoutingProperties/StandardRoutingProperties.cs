@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PRIRORA.Options;
 using PRIRORA.Routing.Remote.EnumerableExtensions;
-using PRIRORA.RoutingClasses.DomainNameQuerying;
 
 namespace PRIRORA.Routing.Remote.Querying.RoutingProperties {
     internal sealed class StandardRoutingProperties : RoutingProperties {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
-using PRIRORA.NetworkTypes.RoutingAssignerArgs;
+using static PRIRORA.NetworkTypes.RoutingAssignerArgs;
 using PRIRORA.Routing.Remote.EnumerableExtensions;
 using PRIRORA.Options;
 using PRIRORA.Severity;

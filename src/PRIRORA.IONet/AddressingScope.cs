@@ -1,0 +1,7 @@
+namespace PRIRORA.IONet
+{
+    public enum AddressingScope
+    {
+        None = 0,
+    }
+}

@@ -1,0 +1,7 @@
+namespace PRIRORA.IONet
+{
+    public enum Signals
+    {
+        None = 0,
+    }
+}

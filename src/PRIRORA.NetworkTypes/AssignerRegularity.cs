@@ -1,0 +1,7 @@
+namespace PRIRORA.NetworkTypes
+{
+    public enum AssignerRegularity
+    {
+        None = 0,
+    }
+}

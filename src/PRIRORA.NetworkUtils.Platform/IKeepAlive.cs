@@ -1,0 +1,7 @@
+using System.ServiceModel;
+
+namespace PRIRORA.NetworkUtils.Platform {
+    [ServiceContract]
+    public interface IKeepAlive {
+    }
+}

@@ -1,0 +1,7 @@
+using System.ServiceModel;
+
+namespace PRIRORA.RemotingFramework {
+    [ServiceContract]
+    public interface ISubscribesServiceCallbacks {
+    }
+}

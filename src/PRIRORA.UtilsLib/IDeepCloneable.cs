@@ -1,0 +1,7 @@
+namespace PRIRORA.UtilsLib
+{
+    public interface IDeepCloneable
+    {
+        object DeepClone();
+    }
+}

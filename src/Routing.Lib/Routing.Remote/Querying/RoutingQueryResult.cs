@@ -49,6 +49,21 @@ namespace PRIRORA.Routing.Remote.Querying
         private bool m_isSummingCapacityFull;
         private bool m_subjectIsRouted;
         private bool m_subjectIsRoutable;
+        private string m_displayName;
+        private string m_label;
+        private string m_formatName;
+        private Address m_address;
+        private RoutingAssignerArgs.IoStyle m_ioStyle;
+        private bool m_isOnline;
+        private bool m_anyIsRouted;
+        private bool m_isHidden;
+        private IODevice.Arrangement m_arrangementOfNested;
+        private bool m_isCollapsible;
+        private string m_classification;
+        private bool m_allRoutesInAreLocal;
+        private bool m_isWithinLocalHost;
+        private bool m_isComplete;
+        private bool m_isRestricted;
 
         #region Ctor
 
@@ -71,42 +86,74 @@ namespace PRIRORA.Routing.Remote.Querying
         #region Properties
 
         [DataMember, ProtoMember(1)]
-        public string DisplayName { get; set; }
+        public string DisplayName
+        {
+            get { return m_displayName; }
+            set { m_displayName = value; TraceIfMarkedForDebugging(DebugProperties.DisplayName, value); }
+        }
 
         [DataMember, ProtoMember(2)]
-        public string Label { get ; set; }
+        public string Label
+        {
+            get { return m_label; }
+            set { m_label = value; TraceIfMarkedForDebugging(DebugProperties.Label, value); }
+        }
 
         [DataMember, ProtoMember(3)]
-        public string FormatName { get; set; }
+        public string FormatName
+        {
+            get { return m_formatName; }
+            set { m_formatName = value; TraceIfMarkedForDebugging(DebugProperties.FormatName, value); }
+        }
 
         [DataMember, ProtoMember(4)]
-        public Address Address { get; set; }
+        public Address Address
+        {
+            get { return m_address; }
+            set { m_address = value; TraceIfMarkedForDebugging(DebugProperties.Address, value); }
+        }
 
         [DataMember, ProtoMember(5)]
-        public RoutingAssignerArgs.IoStyle IoStyle { get; set; }
+        public RoutingAssignerArgs.IoStyle IoStyle
+        {
+            get { return m_ioStyle; }
+            set { m_ioStyle = value; TraceIfMarkedForDebugging(DebugProperties.IoStyle, value); }
+        }
 
         [DataMember, ProtoMember(6)]
-        public bool IsOnline { get; set; }
+        public bool IsOnline
+        {
+            get { return m_isOnline; }
+            set { m_isOnline = value; TraceIfMarkedForDebugging(DebugProperties.IsOnline, value); }
+        }
 
         [DataMember, ProtoMember(7)]
         public bool SubjectIsRoutable
         {
             get { return m_subjectIsRoutable; }
-            set { m_subjectIsRoutable = value; }
+            set { m_subjectIsRoutable = value; TraceIfMarkedForDebugging(DebugProperties.SubjectIsRoutable, value); }
         }
 
         [DataMember, ProtoMember(8)]
         public bool SubjectIsRouted
         {
             get { return m_subjectIsRouted; }
-            set { m_subjectIsRouted = value; }
+            set { m_subjectIsRouted = value; TraceIfMarkedForDebugging(DebugProperties.SubjectIsRouted, value); }
         }
 
         [DataMember, ProtoMember(9)]
-        public bool AnyIsRouted { get; set; }
+        public bool AnyIsRouted
+        {
+            get { return m_anyIsRouted; }
+            set { m_anyIsRouted = value; TraceIfMarkedForDebugging(DebugProperties.AnyIsRouted, value); }
+        }
 
         [DataMember, ProtoMember(10)]
-        public bool IsHidden { get; set; }
+        public bool IsHidden
+        {
+            get { return m_isHidden; }
+            set { m_isHidden = value; TraceIfMarkedForDebugging(DebugProperties.IsHidden, value); }
+        }
         // End routability
 
         // Tree stuff
@@ -127,14 +174,23 @@ namespace PRIRORA.Routing.Remote.Querying
                     throw new ArgumentException("Circular reference detected", nameof(value));
                 }
                 m_nested = value;
+                TraceIfMarkedForDebugging(DebugProperties.Nested, value);
             }
         }
 
         [DataMember, ProtoMember(12)]
-        public IODevice.Arrangement ArrangementOfNested { get; set; }
+        public IODevice.Arrangement ArrangementOfNested
+        {
+            get { return m_arrangementOfNested; }
+            set { m_arrangementOfNested = value; TraceIfMarkedForDebugging(DebugProperties.ArrangementOfNested, value); }
+        }
 
         [DataMember, ProtoMember(13)]
-        public bool IsCollapsible { get; set; }
+        public bool IsCollapsible
+        {
+            get { return m_isCollapsible; }
+            set { m_isCollapsible = value; TraceIfMarkedForDebugging(DebugProperties.IsCollapsible, value); }
+        }
 
         [DataMember, ProtoMember(14)]
         public bool IsSummingCapacityFull
@@ -146,23 +202,44 @@ namespace PRIRORA.Routing.Remote.Querying
             set
             {
                 m_isSummingCapacityFull = value;
+                TraceIfMarkedForDebugging(DebugProperties.IsSummingCapacityFull, value);
             }
         }
 
         [DataMember, ProtoMember(15)]
-        public string Classification { get; set; }
+        public string Classification
+        {
+            get { return m_classification; }
+            set { m_classification = value; TraceIfMarkedForDebugging(DebugProperties.Classification, value); }
+        }
 
         [DataMember, ProtoMember(16)]
-        public bool AllRoutesInAreLocal { get; set; }
+        public bool AllRoutesInAreLocal
+        {
+            get { return m_allRoutesInAreLocal; }
+            set { m_allRoutesInAreLocal = value; TraceIfMarkedForDebugging(DebugProperties.AllRoutesInAreLocal, value); }
+        }
 
         [DataMember, ProtoMember(17)]
-        public bool IsWithinLocalHost { get; set; }
+        public bool IsWithinLocalHost
+        {
+            get { return m_isWithinLocalHost; }
+            set { m_isWithinLocalHost = value; TraceIfMarkedForDebugging(DebugProperties.IsWithinLocalHost, value); }
+        }
 
         [DataMember, ProtoMember(18)]
-        public bool IsComplete { get; set; }
+        public bool IsComplete
+        {
+            get { return m_isComplete; }
+            set { m_isComplete = value; TraceIfMarkedForDebugging(DebugProperties.IsComplete, value); }
+        }
 
         [DataMember, ProtoMember(19)]
-        public bool IsRestricted { get; set; }
+        public bool IsRestricted
+        {
+            get { return m_isRestricted; }
+            set { m_isRestricted = value; TraceIfMarkedForDebugging(DebugProperties.IsRestricted, value); }
+        }
         // End tree stuff
 
 

@@ -1,9 +1,11 @@
 namespace PRIRORA.Routing.Remote.Querying
 {
 	using PRIRORA.IONet;
+	using ProtoBuf;
 	using System.Runtime.Serialization;
 
 	[DataContract]
+	[ProtoContract]
 	public class AutoRoute
 	{
 		public static AutoRoute Empty = new AutoRoute();
@@ -20,14 +22,14 @@ namespace PRIRORA.Routing.Remote.Querying
 			this.Target = target;
 		}
 
-		[DataMember]
+		[ProtoMember(1), DataMember]
 		public Address Subject
 		{
 			get;
 			private set;
 		}
 
-		[DataMember]
+		[ProtoMember(2), DataMember]
 		public Address Target
 		{
 			get;

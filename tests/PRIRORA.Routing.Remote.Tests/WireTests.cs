@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using PRIRORA.NetworkTypes;
 using PRIRORA.Routing.Remote.Querying;
@@ -35,7 +36,7 @@ namespace PRIRORA.Routing.Remote.Tests
             foreach (var copy in RoundTrips(original))
             {
                 Assert.True(copy.AreSubjectsEqual(original));
-                Assert.Equal(new[] { typeof(AddressedSubject), typeof(RoutingSubject) }, System.Linq.Enumerable.Select(copy, s => s.GetType()));
+                Assert.Equal(new[] { typeof(AddressedSubject), typeof(RoutingSubject) }, copy.Select(s => s.GetType()));
                 Assert.Equal(original.ToString(), copy.ToString());
                 Assert.Equal((SubjectStyle.Selection, (ushort)3, Destination, true), (copy.Style, copy.TotalComponentCount, copy.IOStyle, copy.ContainsSubjectWithFullSummingCapacity));
             }
@@ -53,7 +54,7 @@ namespace PRIRORA.Routing.Remote.Tests
             {
                 var copiedTree = copy.QueryResults[0];
                 Assert.Equal(tree.Address, copiedTree.Address);
-                Assert.Equal(new[] { "L", "R" }, System.Linq.Enumerable.Select(copiedTree.Nested, r => r.DisplayName));
+                Assert.Equal(new[] { "L", "R" }, copiedTree.Nested.Select(r => r.DisplayName));
                 Assert.True(copiedTree.Nested[1].SubjectIsRouted);
                 Assert.Equal(Addr(2), copiedTree.Nested[1].Address);
                 Assert.Equal(original.ToString(), copy.ToString());

@@ -77,6 +77,18 @@ namespace PRIRORA.Routing.Remote.Tests
         }
 
         [Fact]
+        public void OutsideARowTheSelectedGivesItsOwnComponents()
+        {
+            var selected = Result("Pair", 11, Result("a", 12), Result("b", 13));
+            var column = Arranged(IODevice.Arrangement.Arrangement_Column, Result("Column", 10, selected));
+            var family = Family(Result("Device", 1, column));
+            Assert.Equal(new[] { "a", "b" }, Names(family, selected));
+
+            selected.Nested = null;
+            Assert.Empty(Names(family, selected));
+        }
+
+        [Fact]
         public void SelectionOutsideAFamilyOfThreeGenerationsThrows()
         {
             var component = Result("a", 11);

@@ -1,5 +1,5 @@
-using System.Linq;
 using PRIRORA.IONet;
+using PRIRORA.Routing.Remote.EnumerableExtensions;
 using PRIRORA.Routing.Remote.Querying;
 using Xunit;
 using static PRIRORA.Routing.Remote.Tests.TestTrees;
@@ -50,6 +50,23 @@ namespace PRIRORA.Routing.Remote.Tests
             Assert.Same(first, results.GetFirstIfRoutableToSubject());
             Assert.Null(results.GetLastIfRoutableToSubject());
             Assert.Null(new RoutingQueryResult[0].GetFirstIfRoutableToSubject());
+        }
+
+        [Fact]
+        public void FirstAndLastTakeNullAndDefaultItemsLikeAnyOther()
+        {
+            var none = new RoutingQueryResult[] { null };
+            Assert.Null(none.FirstOrDefault());
+            Assert.Null(none.FirstOrDefault(result => true));
+            Assert.Null(none.First());
+            Assert.Null(none.First(result => true));
+            Assert.Null(new[] { Result("a", 1), null }.LastOrDefault(result => true));
+
+            var numbers = new[] { 0, 1 };
+            Assert.Equal(0, numbers.FirstOrDefault());
+            Assert.Equal(0, numbers.First());
+            Assert.Equal(0, numbers.First(number => number < 1));
+            Assert.Equal(0, new[] { 1, 0 }.LastOrDefault(number => number < 2));
         }
 
         [Fact]

@@ -19,12 +19,13 @@ namespace PRIRORA.Routing.Remote.Tests
             };
             var marked = new RoutingQueryResult { Address = Addr(3) };
             var unmarked = new RoutingQueryResult { Address = Addr(4) };
-            RoutingQueryResult.DebugPropertyFlags = RoutingQueryResult.DebugProperties.SubjectIsRouted;
+            RoutingQueryResult.DebugPropertyFlags = RoutingQueryResult.DebugProperties.SubjectIsRouted | RoutingQueryResult.DebugProperties.Label;
             RoutingQueryResult.AddressesToTrace.Add(marked.Address);
             try
             {
                 marked.SubjectIsRouted = true;
                 marked.IsHidden = true;
+                marked.Label = null;
                 unmarked.SubjectIsRouted = true;
             }
             finally
@@ -34,6 +35,7 @@ namespace PRIRORA.Routing.Remote.Tests
             }
 
             Assert.Contains("7.1.3 - SubjectIsRouted: True", written.ToString());
+            Assert.Contains("7.1.3 - Label: ", written.ToString());
             Assert.DoesNotContain("IsHidden", written.ToString());
             Assert.DoesNotContain("7.1.4", written.ToString());
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PRIRORA.NetworkTypes;
 using PRIRORA.Routing.Remote.Querying;
 using Xunit;
 using static PRIRORA.Routing.Remote.Tests.TestTrees;
@@ -18,14 +19,24 @@ namespace PRIRORA.Routing.Remote.Tests
             var freshKept = Result("Kept renamed", 2, Result("Old", 21), Result("New", 22));
             freshKept.SubjectIsRouted = true;
             freshKept.IsHidden = true;
+            freshKept.IsComplete = freshKept.IsRestricted = true;
+            freshKept.Label = "Label";
+            freshKept.IoStyle = Destination;
+            freshKept.ArrangementOfNested = IODevice.Arrangement.Arrangement_Row;
 
             persistent.UpdateFrom(Result("Device", 1, freshNewcomer, freshKept));
 
             Assert.Equal(new[] { "Newcomer", "Kept renamed" }, persistent.Nested.Select(result => result.DisplayName));
             Assert.NotSame(freshNewcomer, persistent.Nested[0]);
             Assert.Same(kept, persistent.Nested[1]);
-            Assert.True(kept.SubjectIsRouted && kept.IsHidden);
+            Assert.True(kept.SubjectIsRouted && kept.IsHidden && kept.IsComplete && kept.IsRestricted);
+            Assert.Equal(("Label", Destination, IODevice.Arrangement.Arrangement_Row), (kept.Label, kept.IoStyle, kept.ArrangementOfNested));
             Assert.Equal(new[] { 21, 22 }, kept.Nested.Select(result => result.Address.Channel));
+
+            var emptied = Result("Device", 1);
+            emptied.Nested = null;
+            persistent.UpdateFrom(emptied);
+            Assert.Empty(persistent.Nested);
         }
 
         [Fact]

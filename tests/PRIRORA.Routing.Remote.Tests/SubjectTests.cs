@@ -38,6 +38,8 @@ namespace PRIRORA.Routing.Remote.Tests
             Assert.True(subjects.AreSubjectsEqual(reordered));
             Assert.False(subjects.AreSubjectsEqual(other));
             Assert.False(subjects.AreSubjectsEqual(fewer));
+            // Same hash code, different subjects
+            Assert.False(new SubjectCollection(Routing(0, 397), Destination).AreSubjectsEqual(new SubjectCollection(Routing(1, 0), Destination)));
             Assert.Equal("Single: [Subject: None.3.1 'None' (IOType_Destination)]", fewer.ToString());
         }
 

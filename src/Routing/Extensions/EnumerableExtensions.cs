@@ -33,9 +33,7 @@ namespace PRIRORA.Routing.Remote.EnumerableExtensions {
         
         public static T FirstOrDefault<T>( this IEnumerable<T> enumerable ) {
             foreach (var item in enumerable) {
-                if (!item.Equals(default(T))) {
-                    return item;
-                }
+                return item;
             }
             
             return default(T);
@@ -43,7 +41,7 @@ namespace PRIRORA.Routing.Remote.EnumerableExtensions {
         
         public static T FirstOrDefault<T>( this IEnumerable<T> enumerable, Predicate<T> predicate ) {
             foreach (var item in enumerable) {
-                if (!item.Equals(default(T)) && predicate(item)) {
+                if (predicate(item)) {
                     return item;
                 }
             }
@@ -65,7 +63,7 @@ namespace PRIRORA.Routing.Remote.EnumerableExtensions {
             var result = default(T);
             
             foreach (var item in enumerable) {
-                if (!item.Equals(default(T)) && predicate(item)) {
+                if (predicate(item)) {
                     result = item;
                 }
             }
@@ -75,9 +73,7 @@ namespace PRIRORA.Routing.Remote.EnumerableExtensions {
         
         public static T First<T>( this IEnumerable<T> enumerable ) {
             foreach (var item in enumerable) {
-                if (!item.Equals(default(T))) {
-                    return item;
-                }
+                return item;
             }
             
             throw new InvalidOperationException("Item does not exist.");
@@ -85,7 +81,7 @@ namespace PRIRORA.Routing.Remote.EnumerableExtensions {
         
         public static T First<T>( this IEnumerable<T> enumerable, Predicate<T> predicate ) {
             foreach (var item in enumerable) {
-                if (!item.Equals(default(T)) && predicate(item)) {
+                if (predicate(item)) {
                     return item;
                 }
             }

@@ -277,7 +277,9 @@ namespace PRIRORA.Routing.Remote.Querying
         public void UpdateFrom(RoutingQueryResult other)
         {
             DisplayName = other.DisplayName;
+            Label = other.Label;
             FormatName = other.FormatName;
+            IoStyle = other.IoStyle;
             Classification = other.Classification;
             IsOnline = other.IsOnline;
 
@@ -289,8 +291,11 @@ namespace PRIRORA.Routing.Remote.Querying
             IsSummingCapacityFull = other.IsSummingCapacityFull;
             AllRoutesInAreLocal = other.AllRoutesInAreLocal;
             IsWithinLocalHost = other.IsWithinLocalHost;
+            IsComplete = other.IsComplete;
+            IsRestricted = other.IsRestricted;
+            ArrangementOfNested = other.ArrangementOfNested;
 
-            UpdateNested(other.Nested);
+            UpdateNested(other.SafeEnumerableOfNested);
         }
 
         private void UpdateNested(IEnumerable<RoutingQueryResult> queryResults)
@@ -395,7 +400,7 @@ namespace PRIRORA.Routing.Remote.Querying
                 if ((DebugPropertyFlags & propertyToCheck) == propertyToCheck && AddressesToTrace.Contains(Address))
                     doTrace = true;
             if (doTrace)
-                s_verbosePropertyTrace.TraceEvent(TraceEventType.Verbose, 0, "{0} - {1}: {2}", Address, propertyToCheck, property.ToString());
+                s_verbosePropertyTrace.TraceEvent(TraceEventType.Verbose, 0, "{0} - {1}: {2}", Address, propertyToCheck, property?.ToString());
         }
 
     }

@@ -44,6 +44,11 @@ namespace PRIRORA.Routing.Remote
             return this.Address.GetHashCode();
         }
 
+        public override bool Equals(Subject other)
+        {
+            return this.Equals(other as AddressedSubject);
+        }
+
         public bool Equals(AddressedSubject other)
         {
             if (other == null)

@@ -98,6 +98,11 @@ namespace PRIRORA.Routing.Remote
             return result;
         }
 
+        public override bool Equals(Subject other)
+        {
+            return this.Equals(other as RoutingSubject);
+        }
+
         public bool Equals(RoutingSubject other)
         {
             if (other == null)

@@ -39,7 +39,7 @@ namespace PRIRORA.Routing.Remote
             return this.MemberwiseClone();
         }
 
-        public bool Equals(Subject other)
+        public virtual bool Equals(Subject other)
         {
             if (other == null)
             {

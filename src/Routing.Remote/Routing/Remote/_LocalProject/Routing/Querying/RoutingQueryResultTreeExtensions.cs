@@ -181,7 +181,7 @@ namespace PRIRORA.Routing.Remote.Querying
             }
             else
             {
-                siblings = selectedChild.Nested;
+                siblings = selectedChild.SafeEnumerableOfNested;
             }
 
             var range = new List<RoutingQueryResult>();

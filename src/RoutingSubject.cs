@@ -66,8 +66,7 @@ namespace PRIRORA.Routing.Remote
 
         public override string ToString()
         {
-            var name = "Subject: {0}.{1}.{2} '{3}' ({4})";
-            return string.Format(name, this.Regularity, this.DisplayNumber, this.Index, this.RoutingPoint, this.IOStyle);
+            return string.Format("Subject: {0}.{1}.{2} '{3}' ({4})", this.Regularity, this.DisplayNumber, this.Index, this.RoutingPoint, this.IOStyle);
         }
 
         public override bool Equals(object obj)
@@ -77,21 +76,20 @@ namespace PRIRORA.Routing.Remote
 
         public override int GetHashCode()
         {
-            var seed1 = 397;
-            var seed2 = 0;
-            var result = seed2;
+            var multiplier = 397;
+            var result = 0;
 
             result ^= this.Regularity.GetHashCode();
-            result *= seed1;
+            result *= multiplier;
 
             result ^= this.DisplayNumber;
-            result *= seed1;
+            result *= multiplier;
 
             result ^= this.Index;
-            result *= seed1;
+            result *= multiplier;
 
             result ^= this.RoutingPoint.GetHashCode();
-            result *= seed1;
+            result *= multiplier;
 
             result ^= base.GetHashCode();
 

@@ -39,9 +39,9 @@ namespace PRIRORA.Routing.Remote.Querying
             {
                 return null;
             }
-            var lastChild = queryResults[0];
+            var firstChild = queryResults[0];
 
-            return lastChild.SubjectIsRoutable ? lastChild : null;
+            return firstChild.SubjectIsRoutable ? firstChild : null;
         }
 
         public static bool RepresentsAComponent(this RoutingQueryResult queryResult)

@@ -193,9 +193,9 @@ namespace PRIRORA.Routing.Remote.Querying.RoutingProperties
                 s_trace.TraceEvent(TraceEventType.Information, 0, $"'{nameof(componentCount)}': {componentCount}");
                 if (componentCount < 2) { return false; }
 
-                var anyNotRoutableNorAtEffectiveComponentParentComponent = m_queryResults.All(result => result.SubjectIsRoutable || result.EffectiveComponentParent());
-                s_trace.TraceEvent(TraceEventType.Information, 0, $"All '{nameof(m_queryResults)}' either 'SubjectIsRoutable' or 'EffectiveComponentParent': {anyNotRoutableNorAtEffectiveComponentParentComponent}");
-                if (!anyNotRoutableNorAtEffectiveComponentParentComponent) { return false; }
+                var allRoutableOrEffectiveComponentParent = m_queryResults.All(result => result.SubjectIsRoutable || result.EffectiveComponentParent());
+                s_trace.TraceEvent(TraceEventType.Information, 0, $"All '{nameof(m_queryResults)}' either 'SubjectIsRoutable' or 'EffectiveComponentParent': {allRoutableOrEffectiveComponentParent}");
+                if (!allRoutableOrEffectiveComponentParent) { return false; }
 
                 var range = m_queryResults.GetComponentResults();
                 if (range.Count == 0)

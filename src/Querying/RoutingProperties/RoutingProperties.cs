@@ -88,14 +88,14 @@ namespace PRIRORA.Routing.Remote.Querying.RoutingProperties
         {
             if (!Options.Options.CanUnmakeAllRoutesToSelectedResults) { return false; }
 
-            var result1 = m_queryResults.LastOrDefault(d => (d.AnyIsRouted) && !d.IsRestricted);
+            var lastResult = m_queryResults.LastOrDefault(d => (d.AnyIsRouted) && !d.IsRestricted);
             var nestedToReturn = new List<RoutingQueryResult>();
-            if (result1 == null)
+            if (lastResult == null)
             {
-                result1 = m_queryResults.LastOrDefault(d => d.Nested.Count > 0);
-                if (result1 != null)
+                lastResult = m_queryResults.LastOrDefault(d => d.Nested.Count > 0);
+                if (lastResult != null)
                 {
-                    foreach (var nested in result1.Nested)
+                    foreach (var nested in lastResult.Nested)
                     {
                         if (nested.AnyIsRouted && !nested.IsRestricted)
                         {
@@ -106,7 +106,7 @@ namespace PRIRORA.Routing.Remote.Querying.RoutingProperties
             }
             else
             {
-                nestedToReturn.Add(result1);
+                nestedToReturn.Add(lastResult);
             }
 
 

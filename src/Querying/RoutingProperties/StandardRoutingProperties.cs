@@ -131,9 +131,9 @@ namespace PRIRORA.Routing.Remote.Querying.RoutingProperties {
             if( totalComponentCount != components.Count)
                 return false;
 
-            var areAllResultSubComponentsRoutableAndRestricted = components.Any(result => result.IsRestricted || result.SubjectIsRouted || !result.SubjectIsRoutable);
+            var anyComponentIsRestrictedOrRoutedOrNotRoutable = components.Any(result => result.IsRestricted || result.SubjectIsRouted || !result.SubjectIsRoutable);
 
-            if( areAllResultSubComponentsRoutableAndRestricted )
+            if( anyComponentIsRestrictedOrRoutedOrNotRoutable )
                 return false;
                 
             if ( m_subjectsProvider.SubjectsAreSources()) {

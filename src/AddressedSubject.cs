@@ -18,7 +18,7 @@ namespace PRIRORA.Routing.Remote
 
         }
 
-        protected AddressedSubject() : base(0) { }
+        protected AddressedSubject() : base(RoutingAssignerArgs.IoStyle.None) { }
 
         [ProtoMember(1), DataMember]
         public Address Address
@@ -31,7 +31,7 @@ namespace PRIRORA.Routing.Remote
 
         public override string ToString()
         {
-            return string.Format("Subject: " + this.Address.ToString());
+            return "Subject: " + this.Address;
         }
 
         public override bool Equals(object obj)

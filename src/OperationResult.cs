@@ -9,7 +9,6 @@ namespace PRIRORA.Routing.Remote
     {
         public OperationResult()
         {
-            { }
         }
 
         [ProtoMember(1), DataMember]

@@ -26,7 +26,7 @@ namespace PRIRORA.Routing.Remote
             this.RoutingPoint = ioRoutingPoint.RoutingPoint;
         }
 
-        protected RoutingSubject() : base() { }
+        protected RoutingSubject() { }
 
         [ProtoMember(1), DataMember]
         public AssignerRegularity Regularity

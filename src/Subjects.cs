@@ -46,12 +46,12 @@ namespace PRIRORA.Routing.Remote
                 return false;
             }
 
-            if (other.GetType() != (this.GetType()))
+            if (other.GetType() != this.GetType())
             {
                 return false;
             }
 
-            return other.IOStyle == (this.IOStyle);
+            return other.IOStyle == this.IOStyle;
         }
 
         public override bool Equals(object obj)
@@ -77,7 +77,7 @@ namespace PRIRORA.Routing.Remote
         public SubjectCollection(IEnumerable<Subject> subjects, RoutingAssignerArgs.IoStyle ioStyle, SubjectStyle style, ushort totalComponentCount = 0, bool containsSubjectWithFullSummingCapacity = false)
         {
             PriroraAssert.Assert(subjects != null, "subjects != null");
-            PriroraAssert.Assert(ioStyle != 0);
+            PriroraAssert.Assert(ioStyle != RoutingAssignerArgs.IoStyle.None);
 
             this.m_subjects = new List<Subject>(subjects);
             this.m_style = style;
@@ -89,14 +89,14 @@ namespace PRIRORA.Routing.Remote
         public SubjectCollection(Subject subject, RoutingAssignerArgs.IoStyle ioStyle, ushort totalComponentCount = 0)
             : this(subject != null ? new[] { subject } : new Subject[0], ioStyle, SubjectStyle.Single, totalComponentCount)
         {
-            PriroraAssert.Assert(ioStyle != 0);
+            PriroraAssert.Assert(ioStyle != RoutingAssignerArgs.IoStyle.None);
         }
 
         private SubjectCollection()
         {
             this.m_subjects = new List<Subject>(0);
             this.m_style = SubjectStyle.NotSet;
-            this.m_ioStyle = 0;
+            this.m_ioStyle = RoutingAssignerArgs.IoStyle.None;
         }
 
         public static readonly SubjectCollection Empty = new SubjectCollection();

@@ -41,7 +41,7 @@ namespace PRIRORA.Routing.Remote.Querying
             IsWithinLocalHost = 65536,
             IsComplete = 131072,
             IsRestricted = 262144
-        } ;
+        }
 
         #endregion // DebugProperties
 

@@ -88,7 +88,7 @@ namespace PRIRORA.Routing.Remote.Querying.RoutingProperties
         {
             if (!Options.Options.CanUnmakeAllRoutesToSelectedResults) { return false; }
 
-            var lastResult = m_queryResults.LastOrDefault(d => (d.AnyIsRouted) && !d.IsRestricted);
+            var lastResult = m_queryResults.LastOrDefault(d => d.AnyIsRouted && !d.IsRestricted);
             var nestedToReturn = new List<RoutingQueryResult>();
             if (lastResult == null)
             {

@@ -6,7 +6,7 @@ using PRIRORA.Routing.Remote.EnumerableExtensions;
 namespace PRIRORA.Routing.Remote.Querying.RoutingProperties {
     internal static class RoutingQueryResultExtensions {
         public static bool EffectiveComponentParent(this RoutingQueryResult result) {
-            if (result.ArrangementOfNested != NetworkTypes.IODevice.Arrangement.AllAtSameLevel) {
+            if (result.ArrangementOfNested != IODevice.Arrangement.AllAtSameLevel) {
                 return false;
             }
             
@@ -15,14 +15,14 @@ namespace PRIRORA.Routing.Remote.Querying.RoutingProperties {
             }
 
             return result.Nested.All( child =>
-                    child.HasAnyNested && child.Nested.ToArray().Length == 1 && child.Nested.First().RepresentsAComponent() );
+                    child.HasAnyNested && child.Nested.Count == 1 && child.Nested.First().RepresentsAComponent() );
         }
         
         public static RoutingQueryResult[] GetEffectiveComponentParentComponents(this RoutingQueryResult result) {
             var components = new List<RoutingQueryResult>();
                 
             foreach (var child in result.Nested) {
-                if (child.HasAnyNested && child.Nested.ToArray().Length == 1 && child.Nested.First().RepresentsAComponent()) {
+                if (child.HasAnyNested && child.Nested.Count == 1 && child.Nested.First().RepresentsAComponent()) {
                     components.Add(child.Nested.First());
                 }
             }
